@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using CalsaLix.Common.Model;
+
+namespace SnipeReader.Business
+{
+    public interface IImageRepository
+    {
+        void AddImages(IEnumerable<DocImage> image);
+
+        void Clear();
+    }
+}

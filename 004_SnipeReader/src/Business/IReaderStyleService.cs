@@ -1,0 +1,10 @@
+using CalsaLix.Common.MVVM.Services;
+using CalsaLix.Common.Model;
+
+namespace SnipeReader.Business
+{
+    public interface IReaderStyleService : IStyleService
+    {
+        void OnStylesLoaded(Package package);
+    }
+}

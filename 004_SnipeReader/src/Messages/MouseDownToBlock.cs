@@ -1,0 +1,9 @@
+namespace SnipeReader.Messages
+{
+    public enum MouseDownToBlock
+    {
+        After,
+        In,
+        Before
+    }
+}

@@ -1,0 +1,12 @@
+namespace SnipeReader.Messages
+{
+    public class ScrollToBlockMessage
+    {
+        public readonly string BlockName;
+
+        public ScrollToBlockMessage(string blockName)
+        {
+            BlockName = blockName;
+        }
+    }
+}

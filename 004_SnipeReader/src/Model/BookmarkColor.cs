@@ -1,0 +1,15 @@
+using SnipeReader.Properties;
+using CalsaLix.Common.MVVM.ViewModels;
+
+namespace SnipeReader.Model
+{
+    public enum BookmarkColor
+    {
+        None,
+        Red,
+        Yellow,
+        Green,
+        Blue,
+        Black
+    }
+}

@@ -1,0 +1,9 @@
+namespace SnipeReader.Model
+{
+    public enum NoteAnchorType
+    {
+        InAnchor,
+        AfterAnchor,
+        BeforeAnchor
+    }
+}

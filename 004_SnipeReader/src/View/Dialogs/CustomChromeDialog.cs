@@ -1,0 +1,36 @@
+using System.Windows;
+using CalsaLix.Common;
+using CalsaLix.Common.MVVM;
+using CalsaLix.Common.Services;
+
+namespace SnipeReader.View.Dialogs
+{
+	/// <summary>
+	/// Window base for dialogs drawn without system chrome, closed through a private messenger.
+	/// </summary>
+	public class CustomChromeDialog : Window, IHasPrivateMessenger
+	{
+		public CustomChromeDialog()
+		{
+		}
+		#region IHasPrivateMessenger Members
+		public IMessenger PrivateMessenger
+		{
+			set { this.RegisterForCloseDialogMessage(value); }
+		}
+		#endregion
+		/// <summary>
+		/// Drag move doesn't work until the title grid is loaded.
+		/// Hook the  DragMove on grid load instead of window load
+		/// </summary>
+		public override void OnApplyTemplate()
+		{
+            // Templates without a PART_Title element cannot be dragged.
+            if(Template.FindName("PART_Title", this) is UIElement element)
+			{
+				element.MouseDown += (s, e) => DragMove();
+			}
+			base.OnApplyTemplate();
+		}
+	}
+}

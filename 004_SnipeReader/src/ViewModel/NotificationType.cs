@@ -1,0 +1,8 @@
+namespace SnipeReader.ViewModel
+{
+    public enum NotificationType
+    {
+        Message,
+        Error
+    }
+}
