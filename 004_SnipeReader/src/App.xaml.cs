@@ -17,6 +17,7 @@ namespace SnipeReader
 	/// <summary>
 	/// Interaction logic for App.xaml
 	/// </summary>
+	[PartNotDiscoverable]
 	public partial class App : Application, IPartImportsSatisfiedNotification
 	{
 		#region Variables

@@ -15,10 +15,14 @@ namespace CalsaLix.Common.MVVM.Services
 
 		void BeginInvoke<TData>(Action<TData> action, TData data);
 
+		/// <summary>
+		/// The priority sets where the action queues relative to other dispatcher work.
+		/// </summary>
 		void BeginInvoke<TData>(Action<TData> action, TData data, DispatcherPriority priority);
 
 		/// <summary>
-		/// Start work on the thread pool and do not wait for it to finish.
+		/// Start work on the thread pool and do not wait for it to finish. Runs the action off the
+		/// UI thread, so it must not touch UI objects directly.
 		/// </summary>
 		void StartBackgroundTask(Action action);
 

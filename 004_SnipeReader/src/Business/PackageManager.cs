@@ -115,7 +115,7 @@ namespace SnipeReader.Business
                     {
                         if (imageStream != null)
                         {
-                            packageSummary.Image = (ImageSource)ImageFileReader.ReadImage(imageStream);
+                            ReadCover(packageSummary, imageStream);
                         }
                     }
                 }
@@ -124,9 +124,15 @@ namespace SnipeReader.Business
             }
         }
 
+        // Kept out of GetPackageSummary, so that listing packages loads no WPF type until a cover is read.
+        private static void ReadCover(PackageSummary packageSummary, Stream imageStream)
+        {
+            packageSummary.Image = (ImageSource)ImageFileReader.ReadImage(imageStream);
+        }
+
         private Stream GetStream(string fileName, ZipFile zipFile)
         {
-            var fileIndex = zipFile.FindEntry(fileName, false);
+            var fileIndex = zipFile.FindEntry(ZipEntry.CleanName(fileName), false);
 
             if (fileIndex == -1)
             {

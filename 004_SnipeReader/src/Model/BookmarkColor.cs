@@ -1,5 +1,5 @@
 using SnipeReader.Properties;
-using CalsaLix.Common.MVVM.ViewModels;
+using CalsaLix.Common.MVVM;
 
 namespace SnipeReader.Model
 {

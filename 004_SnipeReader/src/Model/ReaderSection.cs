@@ -8,7 +8,7 @@ namespace SnipeReader.Model
     /// <summary>
     /// A section, as stored in the reader client
     /// </summary>
-    public class ReaderSection : Section
+    public class ReaderSection : CalsaLix.Common.Model.Section
     {
         public ReaderSection()
         {

@@ -4,7 +4,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using SnipeReader.Model;
 using SnipeReader.View;
-using SnipeReader.Behaviors;
+using SnipeReader.View.Behaviors;
 using SnipeReader.Business;
 using System.ComponentModel.Composition;
 using SnipeReader.Messages;

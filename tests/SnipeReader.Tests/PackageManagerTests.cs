@@ -1,0 +1,37 @@
+using System.IO;
+using System.Linq;
+using CalsaLix.Common;
+using SnipeReader.Business;
+using Xunit;
+
+namespace SnipeReader.Tests
+{
+    public class PackageManagerTests
+    {
+        private static PackageManager NewPackageManager()
+        {
+            var packageManager = new PackageManager();
+            var fileManager = new FileManager { FileSystem = new FileSystem(), PackageManager = packageManager };
+            packageManager.FileManager = fileManager;
+            packageManager.OnImportsSatisfied();
+            return packageManager;
+        }
+
+        [Fact]
+        public void GetPackagesListsSummariesAndRemembersTheFolder()
+        {
+            var folder = TestFiles.NewFolder();
+            var package = TestFiles.SamplePackage();
+            var shp = TestFiles.WriteShp(folder, package);
+            NewPackageManager().AddPackageToSearchPath(shp);
+
+            var summary = NewPackageManager().GetPackages().Single(s => s.Location == shp);
+
+            Assert.Equal("Sample Book", summary.Title);
+            Assert.Equal("Calsa", summary.Publisher);
+            Assert.Equal("1.2", summary.Version);
+            Assert.Null(summary.ImagePath);
+            Assert.Contains(folder, File.ReadAllLines(TestFiles.AppDataFile("packagemanager.config")));
+        }
+    }
+}
