@@ -16,14 +16,14 @@ namespace SnipeReader.Business
 
 		public void OpenExternalHyperlink(Uri uri)
 		{
-			Process.Start(uri.ToString());
+			Process.Start(new ProcessStartInfo(uri.ToString()) { UseShellExecute = true });
 		}
 
 		public void OpenEmbeddedFile(EmbeddedFile file)
 		{
 			// The file is extracted to disk first because the shell can open only a local path.
 			var localPath = FileManager.ExtractFile(file);
-			Process.Start(localPath);
+			Process.Start(new ProcessStartInfo(localPath) { UseShellExecute = true });
 		}
 	}
 }

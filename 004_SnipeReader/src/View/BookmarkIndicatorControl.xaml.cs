@@ -10,12 +10,11 @@ namespace SnipeReader.View
     public partial class BookmarkIndicatorControl : UserControl
     {
         /// <summary>
-        /// The default is null, so reading BookmarkColor before it is set returns null and the cast
-        /// to BookmarkColor holds only if that type accepts null.
+        /// The default is BookmarkColor.None, so an indicator draws nothing until a colour is set.
         /// </summary>
         public static readonly DependencyProperty BookmarkColorProperty =
             DependencyProperty.Register("BookmarkColor", typeof(BookmarkColor), typeof(BookmarkIndicatorControl),
-                    new UIPropertyMetadata(null));
+                    new UIPropertyMetadata(BookmarkColor.None));
 
         public BookmarkIndicatorControl()
         {

@@ -10,6 +10,12 @@ namespace SnipeReader.View.Dialogs
 	/// </summary>
 	public class CustomChromeDialog : Window, IHasPrivateMessenger
 	{
+		static CustomChromeDialog()
+		{
+			// Every dialog takes the chrome of Themes/Generic.xaml.
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(CustomChromeDialog), new FrameworkPropertyMetadata(typeof(CustomChromeDialog)));
+		}
+
 		public CustomChromeDialog()
 		{
 		}
