@@ -237,9 +237,9 @@ namespace CalsaLix.Common.Model
             }
             else if (chapterIndex > 0)
             {
-                // Take keeps chapters from the start, so FirstOrDefault picks the earliest
-                // non-empty earlier chapter, not the one nearest before.
-                var newChapter = Chapters.Take(chapterIndex).Where(c => c.Sections.SafeAny()).FirstOrDefault();
+                // Skips chapters with null or empty section lists, so the nearest earlier chapter
+                // that has sections gives its last one.
+                var newChapter = Chapters.Take(chapterIndex).Where(c => c.Sections.SafeAny()).LastOrDefault();
                 if (newChapter != null)
                 {
                     return newChapter.Sections.Last();

@@ -19,9 +19,9 @@ namespace SnipeReader.Business
 			sw.WriteLine(CurrentVersion);
 			foreach(Bookmark bookmark in bookmarks)
 			{
-				// Name is written unescaped, so a name containing a pipe or line break will not
-				// read back.
-				sw.WriteLine("{0}|{1}|{2}", bookmark.SectionId, bookmark.Name, bookmark.Color);
+				// Name is escaped as note text is, so a name containing a pipe or line break reads
+				// back.
+				sw.WriteLine("{0}|{1}|{2}", bookmark.SectionId, UserNoteFileIO.EncodeString(bookmark.Name), bookmark.Color);
 			}
 			sw.Flush();
 		}
@@ -62,7 +62,7 @@ namespace SnipeReader.Business
 			{
 				throw new InvalidOperationException("Bookmark Color Invalid: " + splits[2]);
 			}
-			return new Bookmark { SectionId = sectionId, Name = splits[1], Color = color };
+			return new Bookmark { SectionId = sectionId, Name = UserNoteFileIO.DecodeString(splits[1]), Color = color };
 		}
 	}
 }
