@@ -101,3 +101,49 @@ namespace SnipeReader.Tests
         }
     }
 }
+
+namespace SnipeReader.Tests
+{
+    using System.Collections.Generic;
+    using SnipeReader.Business;
+    using SnipeReader.Model;
+
+    /// <summary>
+    /// Stands in for PackageManager where a test needs a package already loaded: the real one
+    /// loads only through LoadPackage, whose styles and icons need WPF. The package is read as
+    /// PackageManager reads it, with ReaderSections.
+    /// </summary>
+    public class LoadedPackageManager : IPackageManager
+    {
+        public LoadedPackageManager(Package package)
+        {
+            var reader = new PackageFileReader { CreateSection = () => new ReaderSection() };
+            CurrentPackage = reader.Read(new MemoryStream(Encoding.UTF8.GetBytes(TestFiles.WritePackageXml(package))));
+            EmbeddedFiles = new Dictionary<string, string>();
+        }
+
+        public Package CurrentPackage { get; private set; }
+
+        public Dictionary<string, string> EmbeddedFiles { get; private set; }
+
+        public Stream GetEmbeddedFileStream(EmbeddedFile file)
+        {
+            return new MemoryStream(Encoding.UTF8.GetBytes(EmbeddedFiles[file.Source]));
+        }
+
+        public IEnumerable<PackageSummary> GetPackages() { throw new NotSupportedException(); }
+        public Package LoadPackage(string packagePath) { throw new NotSupportedException(); }
+        public PackageSummary GetPackageSummary(string packagePath) { throw new NotSupportedException(); }
+        public Stream GetImageStream(DocImage image) { throw new NotSupportedException(); }
+        public Stream GetSectionStream(ReaderSection section) { throw new NotSupportedException(); }
+
+        /// <summary>
+        /// A bookmark engine joined as MEF joins it, with the real FileManager.
+        /// </summary>
+        public BookmarkEngine NewBookmarkEngine()
+        {
+            var fileManager = new FileManager { FileSystem = new CalsaLix.Common.FileSystem(), PackageManager = this };
+            return new BookmarkEngine { PackageManager = this, FileManager = fileManager };
+        }
+    }
+}
