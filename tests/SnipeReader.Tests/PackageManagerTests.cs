@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using CalsaLix.Common;
@@ -32,6 +33,18 @@ namespace SnipeReader.Tests
             Assert.Equal("1.2", summary.Version);
             Assert.Null(summary.ImagePath);
             Assert.Contains(folder, File.ReadAllLines(TestFiles.AppDataFile("packagemanager.config")));
+        }
+
+        [Fact]
+        public void PackageEntriesAreReadByEitherSeparatorAndAMissingOneIsNamed()
+        {
+            var shp = TestFiles.WriteShp(TestFiles.NewFolder(), null, "Sections/intro.xaml", "<FlowDocument />");
+
+            using (var reader = new StreamReader(new ZipStream(shp, "Sections\\intro.xaml")))
+                Assert.Equal("<FlowDocument />", reader.ReadToEnd());
+
+            var error = Assert.Throws<InvalidOperationException>(() => new ZipStream(shp, "Sections/missing.xaml"));
+            Assert.Contains("Sections/missing.xaml", error.Message);
         }
     }
 }
