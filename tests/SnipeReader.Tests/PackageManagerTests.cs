@@ -36,6 +36,19 @@ namespace SnipeReader.Tests
         }
 
         [Fact]
+        public void LoadingAMissingFileOrAZipWithoutPackageXmlFails()
+        {
+            var folder = TestFiles.NewFolder();
+            var withoutPackageXml = TestFiles.WriteShp(folder, null, "Sections/intro.xaml", "<FlowDocument />");
+            var packageManager = NewPackageManager();
+
+            Assert.Throws<FileNotFoundException>(() => packageManager.LoadPackage(Path.Combine(folder, "missing.shp")));
+            var error = Assert.Throws<InvalidOperationException>(() => packageManager.LoadPackage(withoutPackageXml));
+            Assert.Equal("Could not find package.xml in package file " + withoutPackageXml, error.Message);
+            Assert.Null(packageManager.CurrentPackage);
+        }
+
+        [Fact]
         public void PackageEntriesAreReadByEitherSeparatorAndAMissingOneIsNamed()
         {
             var shp = TestFiles.WriteShp(TestFiles.NewFolder(), null, "Sections/intro.xaml", "<FlowDocument />");
