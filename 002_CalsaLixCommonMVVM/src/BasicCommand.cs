@@ -67,6 +67,11 @@ namespace CalsaLix.Common.MVVM
 
 		public bool CanExecute(object parameter)
 		{
+			// A parameter of another type, such as the placeholder WPF binds for a list item that
+			// was removed, leaves the command disabled.
+			if (parameter != null && !(parameter is T))
+				return false;
+
 			return _canExecute == null || _canExecute((T)parameter);
 		}
 
