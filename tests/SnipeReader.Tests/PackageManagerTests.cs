@@ -1,7 +1,10 @@
 using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using CalsaLix.Common;
+using CalsaLix.Common.MVVM.Services;
 using SnipeReader.Business;
 using Xunit;
 
@@ -9,13 +12,30 @@ namespace SnipeReader.Tests
 {
     public class PackageManagerTests
     {
-        private static PackageManager NewPackageManager()
+        /// <summary>
+        /// The business parts joined by MEF as the program joins them; the exports that would
+        /// load WPF are added as null values.
+        /// </summary>
+        private static CompositionContainer BusinessParts()
         {
-            var packageManager = new PackageManager();
-            var fileManager = new FileManager { FileSystem = new FileSystem(), PackageManager = packageManager };
-            packageManager.FileManager = fileManager;
-            packageManager.OnImportsSatisfied();
-            return packageManager;
+            var catalog = new TypeCatalog(typeof(FileManager), typeof(PackageManager), typeof(FileSystem), typeof(UnhandledExceptionService), typeof(ExternalNavigator));
+            var container = new CompositionContainer(catalog);
+            var batch = new CompositionBatch();
+            batch.AddExportedValue<IIconLoader>(null);
+            batch.AddExportedValue<IReaderStyleService>(null);
+            container.Compose(batch);
+            return container;
+        }
+
+        internal static PackageManager NewPackageManager()
+        {
+            return (PackageManager)BusinessParts().GetExportedValue<IPackageManager>();
+        }
+
+        [Fact]
+        public void TheNavigatorComposesThroughTheFileManagerAndThePackageManagerThatImportEachOther()
+        {
+            Assert.NotNull(BusinessParts().GetExportedValue<IExternalNavigator>());
         }
 
         [Fact]

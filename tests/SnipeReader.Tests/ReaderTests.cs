@@ -106,7 +106,7 @@ namespace SnipeReader.Tests
         {
             var packageManager = new LoadedPackageManager(TestFiles.SamplePackage());
             packageManager.EmbeddedFiles["sheet.txt"] = "first";
-            var fileManager = new FileManager { FileSystem = new FileSystem(), PackageManager = packageManager };
+            var fileManager = new FileManager { FileSystem = new FileSystem(), PackageManager = new Lazy<IPackageManager>(() => packageManager) };
             var file = packageManager.CurrentPackage.Files[0];
 
             var path = fileManager.ExtractFile(file);

@@ -142,7 +142,7 @@ namespace SnipeReader.Tests
         /// </summary>
         public BookmarkEngine NewBookmarkEngine()
         {
-            var fileManager = new FileManager { FileSystem = new CalsaLix.Common.FileSystem(), PackageManager = this };
+            var fileManager = new FileManager { FileSystem = new CalsaLix.Common.FileSystem(), PackageManager = new Lazy<IPackageManager>(() => this) };
             return new BookmarkEngine { PackageManager = this, FileManager = fileManager };
         }
     }

@@ -34,9 +34,7 @@ namespace SnipeReader.Tests
         public void OpenPackageDialogListsPackagesAndOpensTheChosenOne()
         {
             var shp = TestFiles.WriteShp(TestFiles.NewFolder(), TestFiles.SamplePackage());
-            var packageManager = new PackageManager();
-            packageManager.FileManager = new FileManager { FileSystem = new FileSystem(), PackageManager = packageManager };
-            packageManager.OnImportsSatisfied();
+            var packageManager = PackageManagerTests.NewPackageManager();
             packageManager.AddPackageToSearchPath(shp);
             var viewModel = new OpenPackageViewModel { PackageManager = packageManager };
             var results = DialogResults(viewModel);

@@ -14,7 +14,7 @@ namespace SnipeReader.Business
 	public class FileManager : IFileManager
 	{
 		[Import] public IFileSystem FileSystem { private get; set; }
-		[Import] public IPackageManager PackageManager { private get; set; }
+		[Import] public Lazy<IPackageManager> PackageManager { private get; set; }
 
 		public SafeWriteStream WriteFile(Guid guid, string fileName)
 		{
@@ -58,7 +58,7 @@ namespace SnipeReader.Business
 		public string ExtractFile(EmbeddedFile file)
 		{
 			// Embedded files are extracted under the current book's "Files" folder.
-			var filesFolder = Path.GetFullPath(GetPath(PackageManager.CurrentPackage.ProjectGuid, "Files"));
+			var filesFolder = Path.GetFullPath(GetPath(PackageManager.Value.CurrentPackage.ProjectGuid, "Files"));
 			var filePath = Path.GetFullPath(Path.Combine(filesFolder, file.Source));
 			// A source with ".." or a rooted path could resolve outside the folder, so it is
 			// refused.
@@ -72,7 +72,7 @@ namespace SnipeReader.Business
 				return filePath;
 			}
 			FileSystem.CreateDirectoryIfNeeded(Path.GetDirectoryName(filePath));
-			using(Stream packageStream = this.PackageManager.GetEmbeddedFileStream(file))
+			using(Stream packageStream = this.PackageManager.Value.GetEmbeddedFileStream(file))
 			{
 				using(Stream outputStream = FileSystem.CreateFileForWriting(filePath))
 				{
