@@ -18,6 +18,17 @@ namespace SnipeReader.View.Dialogs
 
 		public CustomChromeDialog()
 		{
+			// Not a dependency property, so the theme style cannot set it.
+			WindowStartupLocation = WindowStartupLocation.CenterOwner;
+		}
+
+		/// <summary>
+		/// Closes the dialog as cancelled: the title bar's close button is the dialog's one cancel
+		/// button, so that Esc reaches it.
+		/// </summary>
+		protected void OnCancel(object sender, RoutedEventArgs e)
+		{
+			DialogResult = false;
 		}
 		#region IHasPrivateMessenger Members
 		public IMessenger PrivateMessenger
