@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Media;
 
@@ -21,6 +22,8 @@ namespace CalsaLix.Common.MVVM.Adorners
 			if (control != null)
 				_contentPresenter.Margin = new Thickness(control.Padding.Left + control.BorderThickness.Left + 2, 0, 0, 0);
 			TextElement.SetForeground(_contentPresenter, Brushes.Gray);
+			// The adorner layer does not follow the box's visibility, so the cue hides with the box.
+			_contentPresenter.SetBinding(VisibilityProperty, new Binding("IsVisible") { Source = adornedElement, Converter = new BooleanToVisibilityConverter() });
 			AddVisualChild(_contentPresenter);
 		}
 

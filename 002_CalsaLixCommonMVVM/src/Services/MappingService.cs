@@ -43,11 +43,12 @@ namespace CalsaLix.Common.MVVM.Services
 			else if (view is IHasMessenger)
 				((IHasMessenger)view).Messenger = messenger;
 			viewModel.PrivateMessenger = messenger;
-			view.DataContext = viewModel;
 
-			// As in ControlService, a view model without its imports gets them from the main container.
+			// As in ControlService, a view model without its imports gets them from the main container,
+			// before the view's bindings first read it.
 			if (!viewModel.ImportsSatisfied)
 				Composition.Compose(viewModel);
+			view.DataContext = viewModel;
 
 			return view;
 		}

@@ -155,31 +155,38 @@ namespace SnipeReader.View
 		}
 
 		/// <summary>
-		/// Tells the view model which top-level block was pressed: the block the pointer is in, else
-		/// the first block below the pointer (before it), else the last block (after it).
+		/// Tells the view model which named paragraph a note goes by, since notes are anchored by
+		/// paragraph name: the nearest named paragraph the pointer is in, else the first named
+		/// top-level paragraph below the pointer (before it), else the last one (after it). A press
+		/// off the document's content, such as on the scroll bar, sends nothing.
 		/// </summary>
 		private void OnDocumentMouseDown(object sender, MouseButtonEventArgs e)
 		{
 			var document = documentViewer.Document;
-			if (document == null || document.Blocks.FirstBlock == null)
+			var source = e.OriginalSource as DependencyObject;
+			if (document == null || FindAncestor<FlowDocument>(source) != document)
 			{
 				return;
 			}
 
 			var where = MouseDownToBlock.In;
-			var block = FindAncestor<Block>(e.OriginalSource as DependencyObject, b => b.Parent == document);
+			Block block = FindAncestor<Paragraph>(source, p => !string.IsNullOrEmpty(p.Name));
 			if (block == null)
 			{
+				var named = document.Blocks.OfType<Paragraph>().Where(p => !string.IsNullOrEmpty(p.Name)).ToList();
 				double y = e.GetPosition(documentViewer).Y;
 				where = MouseDownToBlock.Before;
-				block = document.Blocks.FirstOrDefault(b => b.ContentStart.GetCharacterRect(LogicalDirection.Forward).Top > y);
+				block = named.FirstOrDefault(b => b.ContentStart.GetCharacterRect(LogicalDirection.Forward).Top > y);
 				if (block == null)
 				{
 					where = MouseDownToBlock.After;
-					block = document.Blocks.LastBlock;
+					block = named.LastOrDefault();
 				}
 			}
-			_viewModel.PrivateMessenger.Send(new MouseDownInDocMessage(where, block));
+			if (block != null)
+			{
+				_viewModel.PrivateMessenger.Send(new MouseDownInDocMessage(where, block));
+			}
 		}
 
 		private static T FindAncestor<T>(DependencyObject element, Func<T, bool> test = null) where T : DependencyObject

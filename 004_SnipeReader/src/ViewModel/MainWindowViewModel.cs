@@ -129,7 +129,7 @@ namespace SnipeReader.ViewModel
                 // Only the first argument is used as the package path; any further arguments are
                 // ignored.
                 var file = CommandLineService.GetCommandLineArgs().First();
-                if (FileManager.FileExists(file))
+                if (System.IO.File.Exists(file))
                 {
                     LoadPackage(file);
                     // Returning here skips the picker; the picker opens only when no argument was
