@@ -40,8 +40,8 @@ namespace CalsaLix.Common
         {
             directory = MakeRootedPath(directory);
 
-            // Directory.Delete without the recursive flag throws on a non-empty subdirectory.
-            Directory.GetDirectories(directory).Run(Directory.Delete);
+            // Subdirectories are deleted recursively, with everything in them.
+            Directory.GetDirectories(directory).Run(d => Directory.Delete(d, true));
             Directory.GetFiles(directory).Run(File.Delete);
         }
 

@@ -45,8 +45,9 @@ namespace CalsaLix.Common
 
         protected override void SetItem(int index, TItem item)
         {
+            var oldItem = this[index];
             base.SetItem(index, item);
-            RaiseCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, index));
+            RaiseCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, oldItem, index));
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;

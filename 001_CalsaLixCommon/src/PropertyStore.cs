@@ -66,9 +66,8 @@ namespace CalsaLix.Common
             {
                 _propertyStore[property] = value;
                 RaisePropertyChanged(property);
-                // On a first set oldValueBase is null, so T must accept null here or the cast
-                // fails for value types.
-                oldValue = (T)oldValueBase;
+                // On a first set oldValueBase is null, which gives default(T).
+                oldValue = oldValueBase == null ? default(T) : (T)oldValueBase;
                 return true;
             }
             oldValue = default(T);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using CalsaLix.Common;
@@ -55,6 +56,20 @@ namespace SnipeReader.Tests
             Assert.Throws<NotImplementedException>(() => source.Clear());
         }
 
+        [Fact]
+        public void KeyedCollectionReportsAReplacedItem()
+        {
+            var keyed = new LambdaKeyedCollection<string, string>(s => s) { "a", "b" };
+            NotifyCollectionChangedEventArgs raised = null;
+            keyed.CollectionChanged += (s, e) => raised = e;
+
+            keyed[1] = "c";
+
+            Assert.Equal(NotifyCollectionChangedAction.Replace, raised.Action);
+            Assert.Equal("b", raised.OldItems[0]);
+            Assert.Equal("c", raised.NewItems[0]);
+        }
+
         private static Package ChaptersWithAGap(out Section[] sections)
         {
             sections = new[] { new Section(1, "a1", "a1"), new Section(2, "a2", "a2"), new Section(3, "c1", "c1"), new Section(4, "d1", "d1") };
@@ -92,6 +107,21 @@ namespace SnipeReader.Tests
 
             Assert.Equal(new[] { "Name", "IsDirty", "IsDirty" }, changed);
             Assert.False(package.IsDirty);
+
+            int oldCount;
+            var counter = new Counter();
+            Assert.True(counter.Set(3, out oldCount));
+            Assert.Equal(0, oldCount);
+            Assert.True(counter.Set(4, out oldCount));
+            Assert.Equal(3, oldCount);
+        }
+
+        private class Counter : PropertyStore
+        {
+            public bool Set(int value, out int oldValue)
+            {
+                return SetValue("Count", value, out oldValue);
+            }
         }
 
         [Fact]
@@ -109,8 +139,15 @@ namespace SnipeReader.Tests
         }
 
         [Fact]
-        public void SafeWriteStreamLeavesTheTargetUntouchedUntilDone()
+        public void FileSystemClearsNestedFoldersAndSafeWriteStreamLeavesTheTargetUntouchedUntilDone()
         {
+            var folder = TestFiles.NewFolder();
+            Directory.CreateDirectory(Path.Combine(folder, "sub", "deeper"));
+            File.WriteAllText(Path.Combine(folder, "sub", "file.txt"), "x");
+            File.WriteAllText(Path.Combine(folder, "top.txt"), "x");
+            new FileSystem().ClearDirectory(folder);
+            Assert.Empty(Directory.GetFileSystemEntries(folder));
+
             var target = Path.Combine(TestFiles.NewFolder(), "target.txt");
             File.WriteAllText(target, "old");
 
