@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
@@ -124,10 +125,13 @@ namespace CalsaLix.Common.MVVM
 				throw new InvalidOperationException("Cannot set ComposedCommand.Command on object {0}, which does not implement ICommandSource".FormatWith(source.GetType()));
 
 			var newCommand = args.NewValue as ComposedCommand;
-			// Writes ButtonBase.CommandProperty even when the element is not a button.
-			source.SetValue(ButtonBase.CommandProperty, newCommand);
+			// Writes the source's own Command property: ButtonBase's for buttons, menu items and
+			// hyperlinks, CommandSourceControl's for that control.
+			source.SetValue(DependencyPropertyDescriptor.FromName("Command", source.GetType(), source.GetType()).DependencyProperty, newCommand);
+			// Clearing the property leaves the source without a command and nothing to bind.
+			if (newCommand == null)
+				return;
 			var binding = new Binding("CommandParameter") { Source = source };
-			// A null new value, when the property is cleared, throws here.
 			newCommand.SetBinding(ComposedCommand.CommandParameterProperty, binding);
 			binding = new Binding("CommandTarget") { Source = source };
 			newCommand.SetBinding(ComposedCommand.CommandTargetProperty, binding);

@@ -47,7 +47,7 @@ namespace CalsaLix.Common.MVVM
 					break;
 
 				case NotifyCollectionChangedAction.Remove:
-					Remove((TItem)e.OldItems[0]);
+					RemoveAt(e.OldStartingIndex);
 					break;
 
 				case NotifyCollectionChangedAction.Replace:

@@ -18,7 +18,7 @@ namespace CalsaLix.Common.MVVM
 
         protected virtual void OnMessengerSet()
         {
-            Messenger.Register<CloseDialogMessage>(OnCloseDialogReceived);
+            Messenger?.Register<CloseDialogMessage>(OnCloseDialogReceived);
         }
 
         protected virtual void OnCloseDialogReceived(CloseDialogMessage message)

@@ -8,7 +8,7 @@ using System.Windows.Media;
 
 namespace CalsaLix.Common.MVVM.Controls
 {
-	[TemplatePart(Name = "PART_Gradient", Type = typeof(FrameworkElement))]
+	[TemplatePart(Name = "PART_Panel", Type = typeof(FrameworkElement))]
 	public class GradientEditor : Control
 	{
 		static GradientEditor()
@@ -59,6 +59,12 @@ namespace CalsaLix.Common.MVVM.Controls
 			Point mousePoint = e.GetPosition(PART_Panel);
 			double sensitivity = SENSITIVITY_RADIUS / PART_Panel.ActualWidth;
 			double mouseOffset = mousePoint.X / PART_Panel.ActualWidth;
+
+			// An editor without a brush starts from an empty sample.
+			if(SampleGradient == null)
+			{
+				SampleGradient = CreateSample();
+			}
 
 			// Determine if an existing GradientStop is being mouse stop. If so, set 
 			// that to be the currently active stop.
@@ -140,15 +146,13 @@ namespace CalsaLix.Common.MVVM.Controls
 				return nearest != null ? nearest.Color : Colors.Transparent;
 			}
 
-			// compute the color that is in between our position and the stops
+			// compute the color that is in between our position and the stops, on the 8-bit sRGB
+			// values, as the gradient (SRgbLinearInterpolation) renders it
 			float ratio = (float)((mouseOffset - lower.Offset) / (upper.Offset - lower.Offset));
-			Color averageColor = (upper.Color - lower.Color) * ratio + lower.Color;
-
-			// convert back to 8-bit color values
-			byte alpha = (byte)Math.Round(averageColor.ScA * 255);
-			byte red = (byte)Math.Round(averageColor.ScR * 255);
-			byte green = (byte)Math.Round(averageColor.ScG * 255);
-			byte blue = (byte)Math.Round(averageColor.ScB * 255);
+			byte alpha = (byte)Math.Round(lower.Color.A + (upper.Color.A - lower.Color.A) * ratio);
+			byte red = (byte)Math.Round(lower.Color.R + (upper.Color.R - lower.Color.R) * ratio);
+			byte green = (byte)Math.Round(lower.Color.G + (upper.Color.G - lower.Color.G) * ratio);
+			byte blue = (byte)Math.Round(lower.Color.B + (upper.Color.B - lower.Color.B) * ratio);
 
 			return Color.FromArgb(alpha, red, green, blue);
 		}
@@ -330,23 +334,23 @@ namespace CalsaLix.Common.MVVM.Controls
 
 				foreach(var stop in brush.GradientStops)
 				{
-					Guid guid = GetStopGuid(stop);
+					// clone it first, so the caller's (possibly frozen) stop is left unchanged.
+					GradientStop copy = stop.Clone();
+					Guid guid = GetStopGuid(copy);
 
 					if(guid == Guid.Empty)
 					{
 						// It's possible that this stop isn't one that has a guid.
 						guid = Guid.NewGuid();
-						SetStopGuid(stop, guid);
+						SetStopGuid(copy, guid);
 					}
 
-					// clone it so both sample and the main collections have their own instances.
-					GradientStop copy = stop.Clone();
 					sample.GradientStops.Add(copy);
 				}
 
 				GradientStops.AddRange(sample.GradientStops);
 
-				_currentStop = sample.GradientStops.First();
+				_currentStop = sample.GradientStops.FirstOrDefault();
 				SampleGradient = sample;
 			}
 		}
@@ -392,8 +396,8 @@ namespace CalsaLix.Common.MVVM.Controls
 
 		private void CreateBrushFromSample()
 		{
-			// Create a closely cloned version of the brush.
-			GradientBrush copy = Brush.Clone();
+			// Create a closely cloned version of the brush, or of the sample when there is none yet.
+			GradientBrush copy = Brush != null ? Brush.Clone() : SampleGradient.Clone();
 			copy.GradientStops.Clear();
 
 			// Now, add in all the stops.
