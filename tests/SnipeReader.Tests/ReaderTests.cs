@@ -40,6 +40,17 @@ namespace SnipeReader.Tests
             var third = new LoadedPackageManager(package).NewBookmarkEngine();
             third.LoadBookmarks();
             Assert.Empty(third.Bookmarks);
+
+            // A bookmark whose section has gone from the package still loads and can be deleted.
+            var withMaps = new LoadedPackageManager(package);
+            withMaps.NewBookmarkEngine().BookmarkSection(withMaps.CurrentPackage.GetSectionById<ReaderSection>(3));
+            package.Chapters.RemoveAt(1);
+            var withoutMaps = new LoadedPackageManager(package).NewBookmarkEngine();
+            withoutMaps.LoadBookmarks();
+            var orphan = Assert.Single(withoutMaps.Bookmarks);
+            Assert.Null(orphan.Section);
+            withoutMaps.DeleteBookmark(orphan);
+            Assert.Empty(withoutMaps.Bookmarks);
         }
 
         [Theory]

@@ -62,7 +62,8 @@ namespace SnipeReader.Business
 				public void DeleteBookmark(Bookmark bookmark)
 				{
 						Bookmarks.Remove(bookmark);
-						bookmark.Section.Bookmarks.Remove(bookmark);
+						// A loaded bookmark whose section no longer exists has no section to leave.
+						bookmark.Section?.Bookmarks.Remove(bookmark);
 
 						SaveBookmarks();
 				}

@@ -92,6 +92,8 @@ namespace SnipeReader.Business
 								// the package stream, which is disposed when this block ends.
 								MemoryStream ms = new MemoryStream();
 								stream.CopyTo(ms);
+								// Rewound, so the decoder reads the image from its start.
+								ms.Position = 0;
 
 								BitmapImage bmp = new BitmapImage();
 								bmp.BeginInit();

@@ -100,6 +100,10 @@ namespace SnipeReader.Business
 														// This may read the section file to build its
 														// document before the note is placed into it.
 														note.Anchor = FindAnchor(note.Section, note.AnchorName);
+														// A note whose paragraph is no longer in the section
+														// (a newer package) stays in the list with no figure too.
+														if (note.Anchor == null)
+																continue;
 														if (note.AnchorType == NoteAnchorType.InAnchor)
 														{
 																CreateNoteFloater(note);
@@ -169,19 +173,19 @@ namespace SnipeReader.Business
 				{
 						// The element is removed from the container it was inserted into: the
 						// anchor paragraph's inlines for a sidebar note, the document's blocks
-						// otherwise.
+						// otherwise. A loaded note whose section did not resolve is in no document.
 						switch (note.AnchorType)
 						{
 								case NoteAnchorType.InAnchor:
-										(note.Anchor as Paragraph).Inlines.Remove(note.NoteDocumentElement as Inline);
+										(note.Anchor as Paragraph)?.Inlines.Remove(note.NoteDocumentElement as Inline);
 										break;
 								case NoteAnchorType.AfterAnchor:
 								case NoteAnchorType.BeforeAnchor:
-										note.Section.Document.Blocks.Remove(note.NoteDocumentElement as Block);
+										note.Section?.Document.Blocks.Remove(note.NoteDocumentElement as Block);
 										break;
 						}
 
-						note.Section.RemoveNote(note);
+						note.Section?.RemoveNote(note);
 						Notes.Remove(note);
 
 						SaveNotes();

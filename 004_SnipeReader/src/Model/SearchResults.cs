@@ -46,8 +46,8 @@ namespace SnipeReader.Model
 				{
 						get
 						{
-								// Needs at least one hit, so it fails for a title-only result.
-								return _hits[0].StartPointer.Paragraph.Name;
+								// A title-only result has no hit to scroll to.
+								return _hits.Count > 0 ? _hits[0].StartPointer.Paragraph.Name : null;
 						}
 				}
 

@@ -181,10 +181,13 @@ namespace SnipeReader.ViewModel
                 {
                     HyperlinkDest = "Link Incomplete";
                 }
+                else if (dest.Result == NavigationResult.Error)
+                {
+                    HyperlinkDest = "Link Broken";
+                }
                 else
                 {
-                    // Any other navigation result, Error included, throws here, while OnNavigate
-                    // shows a notice for Error instead.
+                    // Any other navigation result throws here.
                     throw new NotSupportedException("Naviagtion Result " + dest.Result);
                 }
             }
@@ -579,10 +582,10 @@ namespace SnipeReader.ViewModel
             // Highlighting is applied before OpenSection; when that call changes section it first
             // removes highlighting for the previous CurrentSearchResults, not these.
             this.SearchHighlighter.Highlight(results);
-            // The scroll target is the paragraph of the first hit, so Hits must hold at least one
-            // entry or First throws.
+            // The scroll target is the paragraph of the first hit; a title-only result opens the
+            // section where it is.
             this.OpenSection(section: results.Section, 
-                name: results.Hits.First().StartPointer.Paragraph.Name,
+                name: results.FirstHitAnchor,
                 setCurrentBrowseState: true,
                 searchResults: results);
             // Stored after OpenSection so the section switch does not clear these new results.

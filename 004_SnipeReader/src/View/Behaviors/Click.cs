@@ -48,7 +48,8 @@ namespace SnipeReader.View.Behaviors
             {
                 element.RemoveHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnLeftMouseButtonDown));
             }
-            else
+            // Replacing one command with another keeps the handler already added.
+            else if (args.OldValue == null)
             {
                 element.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnLeftMouseButtonDown));
             }

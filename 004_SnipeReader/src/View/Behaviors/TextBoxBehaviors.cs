@@ -73,11 +73,10 @@ namespace SnipeReader.View.Behaviors
 					// triggers anything.
 					tBox.PreviewKeyUp -= OnPreviewKeyUp;
 				}
-				//If the property is set then setup the event handler
-				else
+				//If the property is set then setup the event handler, once: replacing one
+				//command with another keeps the handler already there
+				else if (args.OldValue == null)
 				{
-					// Replacing one non-null command with another adds the handler again, so
-					// Return would run it once per attach.
 					tBox.PreviewKeyUp += OnPreviewKeyUp;
 				}
 			}

@@ -58,7 +58,8 @@ namespace SnipeReader.View.Behaviors
                 {
                     button.Checked -= OnChecked;
                 }
-                else
+                // A button moved from one group to another keeps its one handler.
+                else if (string.IsNullOrEmpty(oldGroup))
                 {
                     button.Checked += OnChecked;
                 }

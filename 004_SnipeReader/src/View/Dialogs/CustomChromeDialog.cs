@@ -45,7 +45,7 @@ namespace SnipeReader.View.Dialogs
             // Templates without a PART_Title element cannot be dragged.
             if(Template.FindName("PART_Title", this) is UIElement element)
 			{
-				element.MouseDown += (s, e) => DragMove();
+				element.MouseLeftButtonDown += (s, e) => DragMove();
 			}
 			base.OnApplyTemplate();
 		}
