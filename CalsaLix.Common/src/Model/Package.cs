@@ -19,7 +19,7 @@ namespace CalsaLix.Common.Model
         public const string CopyrightProperty = "Copyright";
         public const string VersionProperty = "Version";
         public const string FamilyProperty = "Family";
-        public const string productUrlProperty = "ProductUrl";
+        public const string ProductUrlProperty = "ProductUrl";
         public const string TitleSectionIdProperty = "TitleSectionId";
         public const string BookspineImageIdProperty = "BookspineImageId";
         public const string StylesFileProperty = "StylesFile";
@@ -134,8 +134,8 @@ namespace CalsaLix.Common.Model
 
         public Uri ProductUrl
         {
-            get { return GetValue<Uri>(productUrlProperty); }
-            set { SetValue(productUrlProperty, value); }
+            get { return GetValue<Uri>(ProductUrlProperty); }
+            set { SetValue(ProductUrlProperty, value); }
         }
 
         public int? TitleSectionId

@@ -22,6 +22,6 @@ namespace SnipeReader.Business
         /// </summary>
         string ExtractFile(EmbeddedFile file);
 
-        SafeWriteStream WriteFile(string PackageConfigFile);
+        SafeWriteStream WriteFile(string fileName);
     }
 }

@@ -5,7 +5,7 @@ namespace SnipeReader.Business
 {
     public interface IImageRepository
     {
-        void AddImages(IEnumerable<DocImage> image);
+        void AddImages(IEnumerable<DocImage> images);
 
         void Clear();
     }

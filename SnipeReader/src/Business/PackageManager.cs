@@ -38,7 +38,7 @@ namespace SnipeReader.Business
         { get; private set; }
 
         [Import]
-        public IUnhandledExceptionService UES
+        public IUnhandledExceptionService UnhandledExceptionService
         { private get; set; }
 
         [Import]
@@ -162,7 +162,7 @@ namespace SnipeReader.Business
 
                     CurrentPackage = reader.Read(packageDataStream);
                 }
-                UES.PackageGuid = CurrentPackage.ProjectGuid;
+                UnhandledExceptionService.PackageGuid = CurrentPackage.ProjectGuid;
                 _currentPackagePath = packagePath;
 
                 NewPackageNotifications.Run(npn => npn.OnNewPackage_PreStyles(CurrentPackage));

@@ -54,7 +54,7 @@ namespace SnipeReader.Business
 				public UserNote CreateSidebarNote(ReaderSection section, Block anchor)
 				{
 						Guard.ArgumentNull(section, "section");
-						Guard.ArgumentNull(anchor, "anchor name");
+						Guard.ArgumentNull(anchor, "anchor");
 						// A sidebar note is always anchored inside its paragraph;
 						// CreateNoteFloater later requires the anchor to be a Paragraph.
 						return new UserNote(GetNextID(), anchor, NoteAnchorType.InAnchor)

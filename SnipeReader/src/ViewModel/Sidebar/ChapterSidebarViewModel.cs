@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
-using SetDotNet = System.Collections.Generic.HashSet<string>;
 using SnipeReader.Model;
 using CalsaLix.Common.Model;
 
