@@ -18,7 +18,7 @@ namespace CalsaLix.Common.MVVM
 
 		public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(ComposedCommand), new UIPropertyMetadata(null));
 		public static readonly DependencyProperty CommandTargetProperty = DependencyProperty.Register("CommandTarget", typeof(IInputElement), typeof(ComposedCommand), new UIPropertyMetadata(null));
-		public static readonly DependencyProperty CommandProperty = DependencyProperty.RegisterAttached("Command", typeof(ComposedCommand), typeof(ComposedCommand), new FrameworkPropertyMetadata((object)null, new PropertyChangedCallback(OnCommandChanged)));
+		public static readonly DependencyProperty CommandProperty = DependencyProperty.RegisterAttached("Command", typeof(ComposedCommand), typeof(ComposedCommand), new FrameworkPropertyMetadata(null, new PropertyChangedCallback(OnCommandChanged)));
 
 		public ComposedCommand()
 			: base()
@@ -79,9 +79,6 @@ namespace CalsaLix.Common.MVVM
 			// and get no target binding.
 			if (_initialized == false && Commands.Count > 0)
 			{
-				// The scope value is not used afterwards.
-				var scope = NameScope.GetNameScope(this);
-
 				foreach (var command in Commands)
 				{
 					AddLogicalChild(command);

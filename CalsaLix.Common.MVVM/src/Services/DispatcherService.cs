@@ -56,10 +56,8 @@ namespace CalsaLix.Common.MVVM.Services
 
 		public void StartBackgroundTask<TData>(Action<TData> action, TData data)
 		{
-			Action<TData> _action = action;
-			TData _data = data;
 			var taskFactory = new TaskFactory();
-			taskFactory.StartNew(() => _action(_data));
+			taskFactory.StartNew(() => action(data));
 		}
 
 		private bool IsInvokeRequired

@@ -127,7 +127,7 @@ namespace SnipeReader.Business
         // Kept out of GetPackageSummary, so that listing packages loads no WPF type until a cover is read.
         private static void ReadCover(PackageSummary packageSummary, Stream imageStream)
         {
-            packageSummary.Image = (ImageSource)ImageFileReader.ReadImage(imageStream);
+            packageSummary.Image = ImageFileReader.ReadImage(imageStream);
         }
 
         private Stream GetStream(string fileName, ZipFile zipFile)

@@ -31,8 +31,7 @@ namespace SnipeReader.Business
 
                 TextRange range = new TextRange(hit.StartPointer, hit.EndPointer);
 
-                object temp = range.GetPropertyValue(TextElement.BackgroundProperty);
-                hit.OldStyle = temp;
+                hit.OldStyle = range.GetPropertyValue(TextElement.BackgroundProperty);
 
                 range.ApplyPropertyValue(TextElement.BackgroundProperty, brush);
             }

@@ -241,7 +241,7 @@ namespace SnipeReader.Business
 
 				public virtual void CreateNoteFloater(UserNote note)
 				{
-						if (!((note.Anchor as Block) is Paragraph))
+						if (!(note.Anchor is Paragraph))
 						{
 								throw new InvalidOperationException("Cannot add a floating note to a block that is not a paragraph");
 						}

@@ -37,8 +37,7 @@ namespace SnipeReader.ViewModel
                 return true;
             }
 
-            var file = item;
-            var name = ProcessStringForFiltering(file.Name);
+            var name = ProcessStringForFiltering(item.Name);
 
             return name.Contains(filterString);
         }

@@ -23,7 +23,7 @@ namespace SnipeReader.ViewModel
         public SearchViewModel(Package package)
         {
             this.package = package;
-            PerformSearchCommand = new BasicCommand("PerformSearch", new Action(PerformSearch), new Predicate(CanPerformSearch));
+            PerformSearchCommand = new BasicCommand("PerformSearch", PerformSearch, CanPerformSearch);
         }
 
         [Import]

@@ -10,7 +10,7 @@ namespace SnipeReader.View.Behaviors
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.RegisterAttached("Command", typeof(ICommand), typeof(Click),
-            new FrameworkPropertyMetadata((ICommand)null, OnCommandChanged));
+            new FrameworkPropertyMetadata(null, OnCommandChanged));
 
         public static readonly DependencyProperty CommandParameterProperty =
             DependencyProperty.RegisterAttached("CommandParameter", typeof(object), typeof(Click));

@@ -96,7 +96,7 @@ namespace SnipeReader.View.Behaviors
 			{
 				// Key up is used rather than key down, so the command runs once per release even
 				// while the key repeats.
-				if (args.Key == Key.Return || args.Key == Key.Return)
+				if (args.Key == Key.Return)
 				{
 					// Try and find a command
 					ICommand command = textBox.GetValue(CommandProperty) as ICommand;
