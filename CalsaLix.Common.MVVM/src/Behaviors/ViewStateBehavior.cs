@@ -11,7 +11,8 @@ namespace CalsaLix.Common.MVVM.Behaviors
 	public class ViewStateBehavior : Behavior<Button>
 	{
 		/// <summary>
-		/// Attached property. Its relation to the helper's container search is not shown here.
+		/// The element whose visual states are switched, when set on the element that switches them;
+		/// otherwise ViewStateBehaviorHelper.FindContainer looks for an ancestor marked IsContainer.
 		/// </summary>
 		public static readonly DependencyProperty ContainerProperty = DependencyProperty.RegisterAttached("Container", typeof(FrameworkElement), typeof(ViewStateBehavior), new UIPropertyMetadata(null));
 		public static readonly DependencyProperty IsContainerProperty = DependencyProperty.RegisterAttached("IsContainer", typeof(bool), typeof(ViewStateBehavior), new UIPropertyMetadata(false));

@@ -57,7 +57,7 @@ namespace SnipeReader.View
 					new InlineUIContainer(_header)) { Margin = new Thickness(0) }
 				) { TextAlignment = TextAlignment.Right, BaselineAlignment = BaselineAlignment.Top, Margin = new Thickness(1), Padding = new Thickness(1) }
 			);
-			_titleRun.FontWeight = FontWeight.FromOpenTypeWeight(700);
+			_titleRun.FontWeight = FontWeights.Bold;
 			_titleParagraph.Inlines.Add(_titleRun);
 			InsertNoteBody(Note.Body);
 
