@@ -27,7 +27,7 @@ namespace SnipeReader.ViewModel
         public IMessenger BroadcastMessenger
         { private get; set; }
 
-        [Import("CancelViewStateContract")]
+        [Import(MainWindowViewModel.CancelViewStateContract)]
         public ICommand CancelViewStateCommand
         { get; set; }
 
