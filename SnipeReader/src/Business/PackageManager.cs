@@ -8,7 +8,6 @@ using CalsaLix.Common;
 using CalsaLix.Common.Model;
 using System.Windows;
 using CalsaLix.Schemas;
-using System.Windows.Media;
 using CalsaLix.Common.MVVM.Services;
 using System.Windows.Markup;
 
